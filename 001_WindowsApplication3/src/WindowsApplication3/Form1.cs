@@ -67,7 +67,7 @@ namespace WindowsApplication3
 			string installPath=Application.ExecutablePath;
 			int lastBs=0;
 			for(int i=0; i<installPath.Length;i++)
-				if(installPath[i]=='\\')
+				if(installPath[i]==Path.DirectorySeparatorChar)
 					lastBs=i;
 			string locationOfExe=installPath.Substring(0,lastBs+1);
 
