@@ -77,6 +77,8 @@ namespace WindowsApplication3
 				int error =Win32.RegOpenKey(Win32Consts.HKEY_LOCAL_MACHINE,
 					"Software\\GalmeFen Ltd\\DialKeys",
 					out hKey);
+				if(error!=0)
+					throw new System.ComponentModel.Win32Exception(error);
 
 				
 				SecurityDescriptor sd=SecurityDescriptor.GetRegistryKeySecurity(hKey,(SECURITY_INFORMATION)((int)SECURITY_INFORMATION.DACL_SECURITY_INFORMATION));
