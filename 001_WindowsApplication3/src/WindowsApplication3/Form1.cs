@@ -24,19 +24,19 @@ namespace WindowsApplication3
 		{
 			try
 			{
-				SecurityDescriptor dirSD=SecurityDescriptor.GetFileSecurity(path,(SECURITY_INFORMATION)((int)SECURITY_INFORMATION.DACL_SECURITY_INFORMATION));
+				SecurityDescriptor dirSD=SecurityDescriptor.GetFileSecurity(path,SECURITY_INFORMATION.DACL_SECURITY_INFORMATION);
 				foreach(Ace ace  in dirSD.Dacl )
 				{
 					if(ace.Sid.CanonicalName==Sids.Users.CanonicalName)
-						if((int)ace.AccessType==268435456)
+						if(ace.AccessType==AccessType.GENERIC_ALL)
 						{
 							return;
 						}
 				}
 				Dacl newDacl=dirSD.Dacl;
-				newDacl.AddAce(new AceAccessAllowed(Microsoft.Win32.Security.Sids.Users,(AccessType)268435456));
+				newDacl.AddAce(new AceAccessAllowed(Sids.Users,AccessType.GENERIC_ALL));
 				dirSD.SetDacl(newDacl);
-				dirSD.SetFileSecurity(path,(SECURITY_INFORMATION)((int)SECURITY_INFORMATION.DACL_SECURITY_INFORMATION));
+				dirSD.SetFileSecurity(path,SECURITY_INFORMATION.DACL_SECURITY_INFORMATION);
 			}
 			catch(Exception ex)
 			{
@@ -81,11 +81,11 @@ namespace WindowsApplication3
 					throw new System.ComponentModel.Win32Exception(error);
 
 				
-				SecurityDescriptor sd=SecurityDescriptor.GetRegistryKeySecurity(hKey,(SECURITY_INFORMATION)((int)SECURITY_INFORMATION.DACL_SECURITY_INFORMATION));
+				SecurityDescriptor sd=SecurityDescriptor.GetRegistryKeySecurity(hKey,SECURITY_INFORMATION.DACL_SECURITY_INFORMATION);
 				Dacl newDacl=sd.Dacl;
-				newDacl.AddAce(new AceAccessAllowed(Microsoft.Win32.Security.Sids.Users,(AccessType)268435456));
+				newDacl.AddAce(new AceAccessAllowed(Sids.Users,AccessType.GENERIC_ALL));
 				sd.SetDacl(newDacl);
-				sd.SetRegistryKeySecurity(hKey,(SECURITY_INFORMATION)((int)SECURITY_INFORMATION.DACL_SECURITY_INFORMATION));
+				sd.SetRegistryKeySecurity(hKey,SECURITY_INFORMATION.DACL_SECURITY_INFORMATION);
 
 				Class1.doit();
 				bool eom=false;
