@@ -94,7 +94,7 @@ namespace WindowsApplication3
 						eom=true;
 				if(!eom)
 				{
-					Process myProcess =Process.Start(locationOfExe+"DialKeys","desktop");
+					Process.Start(locationOfExe+"DialKeys","desktop");
 				}
 
 
