@@ -11,7 +11,7 @@ namespace showHide
 		const int unlen = 256;
 		
 		[DllImport("user32.dll")]
-         public static extern IntPtr FindWindow(String widowClass, String windowName);
+         public static extern IntPtr FindWindow(String windowClass, String windowName);
 		[DllImport("user32.dll")]
          public static  extern int SendMessage(IntPtr hwnd, uint  wMsg, IntPtr wParam, IntPtr lParam);
        
