@@ -65,11 +65,11 @@ namespace WindowsApplication3
 		public static void Main(string[] args)
 		{
 			string installPath=Application.ExecutablePath;
-			int lastBs=0;
+			int lastSeparator=0;
 			for(int i=0; i<installPath.Length;i++)
 				if(installPath[i]==Path.DirectorySeparatorChar)
-					lastBs=i;
-			string locationOfExe=installPath.Substring(0,lastBs+1);
+					lastSeparator=i;
+			string locationOfExe=installPath.Substring(0,lastSeparator+1);
 
 			try
 			{
